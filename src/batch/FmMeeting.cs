@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace batch
+{
+    public class FmMeeting : Form
+    {
+    }
+}
