@@ -2,6 +2,9 @@ using System.Windows.Forms;
 
 namespace batch
 {
+    /// <summary>
+    /// Placeholder for a form of the larger program: SingleObject names it, nothing here shows it.
+    /// </summary>
     public class FmMeeting : Form
     {
     }
