@@ -11,7 +11,7 @@ namespace WebDataPort.App_Code
     /// </summary>
     public class WordsStandard
     {
-        public static string tablePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WordsStandard.txt");
+        private static string tablePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WordsStandard.txt");
 
         private static Dictionary<string, string> words = null;
 
