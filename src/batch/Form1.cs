@@ -132,41 +132,34 @@ namespace batch
         //POST json，返回服务器的应答（出错的状态也返回应答）
         public static string Post(string json, string url)
         {
-            using (var client = new WebClient() { Encoding = Encoding.UTF8 })
+            return Request(client =>
             {
                 client.Headers[HttpRequestHeader.ContentType] = "application/json; charset=utf-8";
-                try
-                {
-                    return client.UploadString(url, json);
-                }
-                catch (WebException ex) when (ex.Response != null)
-                {
-                    return ReadBody(ex.Response);
-                }
-            }
+                return client.UploadString(url, json);
+            });
         }
 
         //GET，返回服务器的应答（出错的状态也返回应答）
         public static string GetResult(string url)
         {
+            return Request(client => client.DownloadString(url));
+        }
+
+        private static string Request(Func<WebClient, string> send)
+        {
             using (var client = new WebClient() { Encoding = Encoding.UTF8 })
             {
                 try
                 {
-                    return client.DownloadString(url);
+                    return send(client);
                 }
                 catch (WebException ex) when (ex.Response != null)
                 {
-                    return ReadBody(ex.Response);
+                    using (var reader = new StreamReader(ex.Response.GetResponseStream(), Encoding.UTF8))
+                    {
+                        return reader.ReadToEnd();
+                    }
                 }
-            }
-        }
-
-        private static string ReadBody(WebResponse response)
-        {
-            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-            {
-                return reader.ReadToEnd();
             }
         }
 
