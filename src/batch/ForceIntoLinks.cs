@@ -80,9 +80,9 @@ namespace batch
             }
             var selectedLinks = new List<string>();
             //1.将所选择的url加入内存
-            foreach (ListViewItem item in listView1.SelectedItems)
+            foreach (ListViewItem item in listView1.CheckedItems)
             {
-                // Only rows that are both selected and ticked are uploaded.
+                // Every ticked row is uploaded, whether or not it is also selected.
                 if (item.Checked)//是否checked
                 {
                     selectedLinks.Add(item.SubItems[1].Text);

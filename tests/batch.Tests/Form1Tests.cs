@@ -97,19 +97,22 @@ namespace batch.Tests
         public void ForceInsertSavesTheListedLinkAndDropsIt()
         {
             SignIn("Ab");
-            Save(record, "http://a/1.pdf");
-            Save(record, "http://a/1.pdf");
+            Save(record, "http://a/1.pdf", "http://a/2.pdf");
+            Save(record, "http://a/1.pdf", "http://a/2.pdf");
             Find<Button>(form, "btnForce").PerformClick();
             var force = SingleObject.GetSingle().forceForm;
-            var item = Find<ListView>(force, "listView1").Items.Cast<ListViewItem>().Single();
-            item.Checked = true;
-            item.Selected = true;
+            var items = Find<ListView>(force, "listView1").Items.Cast<ListViewItem>().ToArray();
+            items[0].Checked = true;
+            items[0].Selected = true;
+            // ticked but not selected
+            items[1].Checked = true;
             Find<Button>(force, "button1").PerformClick();
 
             Assert.Equal("成功", Find<TextBox>(force, "textBox1").Text);
             Assert.Empty(Links.errorLinksDic);
-            Assert.Equal(2, server.tables[Table].Count);
-            Assert.Contains("\\\"source_md5\\\":\\\"" + md5, server.tables[Table][1]);
+            Assert.Equal(4, server.tables[Table].Count);
+            Assert.Contains("\\\"source_md5\\\":\\\"" + md5, server.tables[Table][2]);
+            Assert.Contains("http://a/2.pdf", server.tables[Table][3]);
         }
 
         [Fact]

@@ -32,6 +32,9 @@ namespace batch.Tests
             Assert.Equal("{\"year\":2020}", si.publish_json);
             Assert.Equal("{\"source\":\"http://a/1.pdf\",\"file_type\":\"pdf\"}", si.source_json);
             Assert.Equal("{\"cb_user\":\"ab\",\"cb_time\":\"2024-03-05 06:07:08\",\"cb_status\":0,\"dl_status\":0,\"from_tool\":null,\"cb_comment\":\"\"}", si.process_json);
+
+            bws.process_json = null;
+            Assert.Null(BatchWithSource.BatchWithSourceIntoSeekerInter(bws).process_json);
         }
 
         [Fact]
@@ -44,17 +47,21 @@ namespace batch.Tests
                 author_json = new List<author_json> { new author_json { author = "Li" } },
                 db_json = new List<db_json> { new db_json { db_name = "CNKI" } },
                 elog_json = new List<elog> { new elog { user = "ab", batch = '1' } },
+                dissertation_json = new dissertation_json { school = new List<school> { new school { school_name = "S" } } },
             };
             var copy = bws.DeepClone();
             copy.author_json[0].author = "Wang";
             copy.db_json.Add(new db_json());
             copy.elog_json.Clear();
+            copy.dissertation_json.school[0].school_name = "X";
+            copy.dissertation_json.school.Add(new school());
 
             Assert.Equal("T", copy.title);
             Assert.Null(copy.location);
             Assert.Equal("Li", bws.author_json[0].author);
             Assert.Single(bws.db_json);
             Assert.Single(bws.elog_json);
+            Assert.Equal("S", Assert.Single(bws.dissertation_json.school).school_name);
         }
 
         [Fact]

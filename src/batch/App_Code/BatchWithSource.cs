@@ -99,6 +99,7 @@ namespace batch.App_Code
                         sr.series_json = batNo.series_json == null ? null : JsonConvert.SerializeObject(batNo.series_json, Newtonsoft.Json.Formatting.None, js);
                         break;
                     case "process_json":
+                        if (batNo.process_json == null) break;
                         // tempProcess_Json is the same object as batNo.process_json, so the
                         // cb_comment change below also shows in batNo.
                         process_Json tempProcess_Json = batNo.process_json;
@@ -180,7 +181,16 @@ namespace batch.App_Code
                     {
                         degree = this.dissertation_json.degree,
                         major = this.dissertation_json.major,
-                        school = this.dissertation_json.school,
+                        school = this.dissertation_json.school?.ConvertAll(x => new school
+                        {
+                            school_name = x.school_name,
+                            school_id = x.school_id,
+                            department = x.department,
+                            country_name = x.country_name,
+                            country_code = x.country_code,
+                            state_name = x.state_name,
+                            state_code = x.state_code,
+                        }),
                         tutor = this.dissertation_json.tutor,
                         xk_cn = this.dissertation_json.xk_cn,
                         xk_en = this.dissertation_json.xk_en
