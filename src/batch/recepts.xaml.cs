@@ -23,7 +23,7 @@ namespace Batch
         DataSet ds = new DataSet("recs");
         /// <summary>
         /// The fixed 255 slots limit the file to 255 recipes; one more throws inside renew, and
-        /// that error is swallowed, so the list is left half built.
+        /// that error is shown, but the list is left half built.
         /// </summary>
         string[] mas_ves = new string[255], mas_id = new string[255], 
             mas_recept = new string[255], mas_komp = new string[255];
@@ -127,8 +127,8 @@ namespace Batch
                     cbox_devid.Items.Insert(j, st);
                 }
 
-                // With no recipes this selects index -1 on an empty list, and the mas_id[0]
-                // conversion below throws, so the empty catch leaves Data.maxID unchanged.
+                // With no recipes this selects index -1 on an empty list, and mas_id[0] is null
+                // (or the ID of a recipe deleted since), which the conversion below reads as 0.
                 cbox_devid.SelectedIndex = 0;
 
                 l_rk.Content = "Рецептов в базе: " + cbox_devid.Items.Count.ToString();
@@ -141,6 +141,7 @@ namespace Batch
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -149,7 +150,8 @@ namespace Batch
             int res;
             string s_id="";
             res = cbox_devid.SelectedIndex;
-            // With nothing selected res is -1 and this indexing throws.
+            // With nothing selected res is -1 and there is nothing to delete.
+            if (res < 0) return;
             s_id = mas_id[res];
 
             // Every Recept with a matching ID is removed, so duplicate IDs are all deleted
@@ -221,10 +223,19 @@ namespace Batch
         private void btn_ok_Click(object sender, RoutedEventArgs e)
         {
             sel_in = cbox_devid.SelectedIndex;
+            if (sel_in < 0) return;
 
             // Empty weights become "0" so the conversions below accept slots beyond the component
             // count.
             for(int l=1;l<9;l++) if (mas_val[sel_in,l] == "") mas_val[sel_in,l] = "0";
+
+            // A weight edited in the grid may not be a number: then nothing is chosen and the
+            // window stays open.
+            bool w = false;
+            uint v;
+            for (int l = 1; l < 9; l++) if (mas_val[sel_in, l] != null && !UInt32.TryParse(mas_val[sel_in, l], out v)) w = true;
+            if (mas_ves[sel_in] != null && !UInt32.TryParse(mas_ves[sel_in], out v)) w = true;
+            if (w) { MessageBox.Show("В весовые значения должны быть введены только числа!"); return; }
 
             // Convert.ToByte throws when Число_компонентов is missing or above 255, and this
             // method has no catch for it.
