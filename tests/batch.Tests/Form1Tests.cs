@@ -10,7 +10,8 @@ using Xunit;
 namespace batch.Tests
 {
     /// <summary>
-    /// Jobs 1 to 3 on Form1 and ForceIntoLinks, against the server stand-in on a free loopback port.
+    /// Sign-in, save and force insert on Form1 and ForceIntoLinks, against the server stand-in on a
+    /// free loopback port.
     /// </summary>
     public class Form1Tests : IDisposable
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace batch.Tests
 {
     /// <summary>
-    /// Jobs 6 and 7: the series list columns and the role names.
+    /// The series list columns and the role names.
     /// </summary>
     public class ListAndRoleTests
     {

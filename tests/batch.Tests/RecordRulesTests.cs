@@ -7,7 +7,7 @@ using Xunit;
 namespace batch.Tests
 {
     /// <summary>
-    /// Job 4: the rules that a record runs before it is saved.
+    /// The rules that a record runs before it is saved.
     /// </summary>
     public class RecordRulesTests
     {

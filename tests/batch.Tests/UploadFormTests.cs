@@ -7,7 +7,7 @@ using Xunit;
 namespace batch.Tests
 {
     /// <summary>
-    /// Job 5: the upload record and its helpers.
+    /// The upload record and its helpers.
     /// </summary>
     public class UploadFormTests
     {
