@@ -163,7 +163,7 @@ namespace Batch
                     // below always has a root to add to.
                     if (!File.Exists(fileName))
                     {
-                        XmlTextWriter xWrt = new XmlTextWriter("rec.xml", Encoding.UTF8);
+                        XmlTextWriter xWrt = new XmlTextWriter(fileName, Encoding.UTF8);
                         xWrt.WriteStartDocument();
                         xWrt.WriteStartElement("head");
                         xWrt.WriteEndElement();

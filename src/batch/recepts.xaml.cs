@@ -50,7 +50,7 @@ namespace Batch
 
             if (!File.Exists(fileName))
             {
-                XmlTextWriter xWrt = new XmlTextWriter("rec.xml", Encoding.UTF8);
+                XmlTextWriter xWrt = new XmlTextWriter(fileName, Encoding.UTF8);
                 xWrt.WriteStartDocument();
                 xWrt.WriteStartElement("head");
                 xWrt.WriteEndElement();
