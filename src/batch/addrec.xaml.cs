@@ -14,11 +14,11 @@ namespace Batch
     /// </summary>
     public partial class addrec : Window
     {
-        UInt16 buf;
+        UInt16 nk;
         string st;
         byte i, j;
         int newID = 0;
-        UInt16 asd = 0;
+        UInt16 attempts = 0;
         UInt32[] b = new UInt32[8];
         string[] str = new string[8], bs = new string[8];
         bool warn = false;
@@ -155,9 +155,9 @@ namespace Batch
             else
                 try
                 {
-                    // asd is counted on every attempt that passes the parse check, whether or not
-                    // a recipe is then saved.
-                    asd++;
+                    // attempts counts every attempt that passes the parse check, whether or not a
+                    // recipe is then saved.
+                    attempts++;
 
                     // A missing file is created with an empty head root so that XDocument.Load
                     // below always has a root to add to.
@@ -209,33 +209,33 @@ namespace Batch
                     if (warn) MessageBox.Show("Введите кмопоненты по порядку!");
                     else
                     {
-                        // buf counts the leading nonzero weights; because the order check above
+                        // nk counts the leading nonzero weights; because the order check above
                         // passed, this equals the number of filled slots, from 1 to 8. With
                         // weights 5, 3, 0 it becomes 2.
                         if (b[0] != 0)
                         {
-                            buf = 1;
+                            nk = 1;
                             if (b[1] != 0)
                             {
-                                buf = 2;
+                                nk = 2;
                                 if (b[2] != 0)
                                 {
-                                    buf = 3;
+                                    nk = 3;
                                     if (b[3] != 0)
                                     {
-                                        buf = 4;
+                                        nk = 4;
                                         if (b[4] != 0)
                                         {
-                                            buf = 5;
+                                            nk = 5;
                                             if (b[5] != 0)
                                             {
-                                                buf = 6;
+                                                nk = 6;
                                                 if (b[6] != 0)
                                                 {
-                                                    buf = 7;
+                                                    nk = 7;
                                                     if (b[7] != 0)
                                                     {
-                                                        buf = 8;
+                                                        nk = 8;
                                                     }
                                                 }
                                             }
@@ -260,9 +260,9 @@ namespace Batch
                         for (i = 0; i < 8; i++)
                             if (b[i] == 0) str[i] = "";
 
-                        // Only the first buf weights are rewritten; later entries of bs keep what
+                        // Only the first nk weights are rewritten; later entries of bs keep what
                         // an earlier click put there.
-                        for (int t2 = 0; t2 < buf; t2++)
+                        for (int t2 = 0; t2 < nk; t2++)
                         { bs[t2] = ""; if (b[t2] != 0) bs[t2] = b[t2].ToString(); else bs[t2] = ""; }
 
                         XDocument xDoc = XDocument.Load(fileName);
@@ -272,22 +272,22 @@ namespace Batch
                         XElement Recepts = new XElement("Recept",
                         new XAttribute("ID", newID.ToString()),
                         new XElement("Название", tbname.Text),
-                        new XElement("Число_компонентов", buf.ToString()),
-                        new XElement("Компонент_1", str[0].ToString()),
+                        new XElement("Число_компонентов", nk.ToString()),
+                        new XElement("Компонент_1", str[0]),
                         new XElement("Вес_1", bs[0]),
-                        new XElement("Компонент_2", str[1].ToString()),
+                        new XElement("Компонент_2", str[1]),
                         new XElement("Вес_2", bs[1]),
-                        new XElement("Компонент_3", str[2].ToString()),
+                        new XElement("Компонент_3", str[2]),
                         new XElement("Вес_3", bs[2]),
-                        new XElement("Компонент_4", str[3].ToString()),
+                        new XElement("Компонент_4", str[3]),
                         new XElement("Вес_4", bs[3]),
-                        new XElement("Компонент_5", str[4].ToString()),
+                        new XElement("Компонент_5", str[4]),
                         new XElement("Вес_5", bs[4]),
-                        new XElement("Компонент_6", str[5].ToString()),
+                        new XElement("Компонент_6", str[5]),
                         new XElement("Вес_6", bs[5]),
-                        new XElement("Компонент_7", str[6].ToString()),
+                        new XElement("Компонент_7", str[6]),
                         new XElement("Вес_7", bs[6]),
-                        new XElement("Компонент_8", str[7].ToString()),
+                        new XElement("Компонент_8", str[7]),
                         new XElement("Вес_8", bs[7]),
 
                         new XElement("Вес", t)
