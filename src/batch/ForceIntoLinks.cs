@@ -155,8 +155,7 @@ namespace batch
             // One request per link; guid i belongs to selectedLinks[i].
             for (int i = 0; i < num; i++)
             {
-                var gui = Form1.GetResult(Urls.guiLink);
-                result.Add(gui);
+                result.Add(Form1.GetResult(Urls.guiLink));
             }
             return result;
         }

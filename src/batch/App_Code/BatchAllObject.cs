@@ -58,7 +58,6 @@ namespace batch.App_Code
             // Returns true only when every listed field and every property of the nested objects
             // and list items is null or blank. It stops at the first filled value. source_json is
             // never examined, so a record with only source data still counts as empty.
-            bool b = true;
             PropertyInfo[] pArray = bao.GetType().GetProperties();
             foreach (PropertyInfo p in pArray)
             {
@@ -174,7 +173,7 @@ namespace batch.App_Code
                 }
             }
 
-            return b;
+            return true;
         }
 
         //判断属性是否为空
@@ -309,7 +308,7 @@ namespace batch.App_Code
         private bool IsNull(object oo)
         {
             // Whitespace-only values count as empty.
-            return oo == null || string.IsNullOrEmpty(oo.ToString().Trim()) ? true : false;
+            return oo == null || string.IsNullOrEmpty(oo.ToString().Trim());
         }
 
         public class Db_json
@@ -457,8 +456,7 @@ namespace batch.App_Code
                     au.organ = x.organ == null ? null : string.IsNullOrEmpty(x.organ.ToString().Trim()) ? null : x.organ.ToString().Trim();
                     au.organ_id = x.organ_id == null ? null : string.IsNullOrEmpty(x.organ_id.ToString().Trim()) ? null : x.organ_id.ToString().Trim();
                     au.organ_name = x.organ_name == null ? null : string.IsNullOrEmpty(x.organ_name.ToString().Trim()) ? null : x.organ_name.ToString().Trim();
-                    bool isnull = IsAllNull(au);
-                    if (isnull) au = null;
+                    if (IsAllNull(au)) au = null;
                     aulist.Add(au);
                 });
                 var newlist = aulist.FindAll(x => { return x != null; });
@@ -471,8 +469,7 @@ namespace batch.App_Code
                     db_json db = new db_json();
                     db.db_name = x.db_name == null ? null : string.IsNullOrEmpty(x.db_name.ToString().Trim()) ? null : x.db_name.ToString().Trim();
                     db.category = x.category == null ? null : string.IsNullOrEmpty(x.category.ToString().Trim()) ? null : x.category.ToString().Trim();
-                    bool isnull = IsAllNull(db);
-                    if (isnull) db = null;
+                    if (IsAllNull(db)) db = null;
                     dblist.Add(db);
                 });
                 var newdblist = dblist.FindAll(x => { return x != null; });
@@ -511,8 +508,7 @@ namespace batch.App_Code
                         sc.school_name = x.school_name == null ? null : string.IsNullOrEmpty(x.school_name.ToString().Trim()) ? null : x.school_name.ToString().Trim();
                         sc.state_code = x.state_code == null ? null : string.IsNullOrEmpty(x.state_code.ToString().Trim()) ? null : x.state_code.ToString().Trim();
                         sc.state_name = x.state_name == null ? null : string.IsNullOrEmpty(x.state_name.ToString().Trim()) ? null : x.state_name.ToString().Trim();
-                        bool isnull = IsAllNull(sc);
-                        if (isnull) sc = null;
+                        if (IsAllNull(sc)) sc = null;
                         sclist.Add(sc);
                     });
                 }
@@ -539,8 +535,7 @@ namespace batch.App_Code
                         // error.
                         if (mir > -1 && mir < 10) ev.mirror_quality = mir;
                     }
-                    bool isnull = IsAllNull(ev);
-                    if (isnull) ev = null;
+                    if (IsAllNull(ev)) ev = null;
                     bws.evaluation_json = ev;
                 }
             }
@@ -548,8 +543,7 @@ namespace batch.App_Code
             {
                 fulltext_json ful = new fulltext_json();
                 ful.reference = bao.fulltext_json.reference == null ? null : string.IsNullOrEmpty(bao.fulltext_json.reference.ToString().Trim()) ? null : bao.fulltext_json.reference.ToString().Trim();
-                bool isnull = IsAllNull(ful);
-                if (isnull) ful = null;
+                if (IsAllNull(ful)) ful = null;
                 bws.fulltext_json = ful;
             }
             // source_json is always created, and its file_type is always "pdf". Only organization
@@ -613,8 +607,7 @@ namespace batch.App_Code
                         if (vol >= 0) ser.vol = vol;
                     }
                 }
-                bool isnull = IsAllNull(ser);
-                if (isnull) ser = null;
+                if (IsAllNull(ser)) ser = null;
                 bws.series_json = ser;
             }
             bws.doc_type = bao.doc_type == null ? null : string.IsNullOrEmpty(bao.doc_type.ToString().Trim()) ? null : bao.doc_type.ToString().Trim();
@@ -726,8 +719,7 @@ namespace batch.App_Code
         {
             // Returns null when the value is not exactly a List<T>. Callers treat that the same as
             // a missing list.
-            List<T> lb = t as List<T>;
-            return lb;
+            return t as List<T>;
         }
 
         /// <summary>

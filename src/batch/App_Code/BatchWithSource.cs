@@ -100,15 +100,12 @@ namespace batch.App_Code
                         break;
                     case "process_json":
                         if (batNo.process_json == null) break;
-                        // tempProcess_Json is the same object as batNo.process_json, so the
-                        // cb_comment change below also shows in batNo.
-                        process_Json tempProcess_Json = batNo.process_json;
                         // A null comment becomes "", so the key is written with an empty string
-                        // rather than null.
-                        tempProcess_Json.cb_comment = string.IsNullOrEmpty(batNo.process_json.cb_comment) ? "" : batNo.process_json.cb_comment;
+                        // rather than null. The change is made on batNo.process_json itself.
+                        batNo.process_json.cb_comment = string.IsNullOrEmpty(batNo.process_json.cb_comment) ? "" : batNo.process_json.cb_comment;
                         // This one is serialized without js, so its nulls and zero values are
                         // kept. cb_time goes through ChinaDateTimeConverter.
-                        sr.process_json = JsonConvert.SerializeObject(tempProcess_Json);
+                        sr.process_json = JsonConvert.SerializeObject(batNo.process_json);
                         break;
                     case "dissertation_json":
                         sr.dissertation_json = batNo.dissertation_json == null ? null : JsonConvert.SerializeObject(batNo.dissertation_json, Newtonsoft.Json.Formatting.None, js);
