@@ -45,7 +45,7 @@ namespace batch.App_Code
         public Fulltext_json fulltext_json { get; set; }
 
         //溯源信息
-        public Source_Josn source_json{get;set;
+        public Source_Json source_json{get;set;
         }
 
         /// <summary>
@@ -135,16 +135,16 @@ namespace batch.App_Code
                             BatchAllObject.Series_json series = value as BatchAllObject.Series_json;
                             if (series == null) break;
                             PropertyInfo[] seArray = series.GetType().GetProperties();
-                            foreach (PropertyInfo sePP in seArray)
+                            foreach (PropertyInfo seP in seArray)
                             {
-                                if (!GetValueIsNull(series, sePP)) return false;
+                                if (!GetValueIsNull(series, seP)) return false;
                             }
                             break;
                         case "dissertation_json":
                             BatchAllObject.Dissertation_json diss = value as BatchAllObject.Dissertation_json;
                             if (diss == null) break;
-                            PropertyInfo[] disssArray = diss.GetType().GetProperties();
-                            foreach (PropertyInfo dissP in disssArray)
+                            PropertyInfo[] dissArray = diss.GetType().GetProperties();
+                            foreach (PropertyInfo dissP in dissArray)
                             {
                                 if (!GetValueIsNull(diss, dissP)) return false;
                             }
@@ -417,7 +417,7 @@ namespace batch.App_Code
         /// Source and file details of the imported record. parseBWS does not copy these fields into
         /// the upload record.
         /// </summary>
-        public class Source_Josn
+        public class Source_Json
         {
             public object source { get; set; }
             public object source_md5 { get; set; }
